@@ -1,12 +1,13 @@
 using UnityEngine;
 
-
+namespace Moon.Core
+{
 public class Singleton<T> : MonoBehaviour where T : Singleton<T>
 {
 
 	private static T _mInstance;
 	
-	protected static Singleton<T> mInstance
+	public static T Instance
 	{
 		get
 		{
@@ -22,7 +23,7 @@ public class Singleton<T> : MonoBehaviour where T : Singleton<T>
 					{
 						_mInstance = objs[0];
 						_mInstance.gameObject.name = typeof (T).Name;
-						return _mInstance as Singleton<T>;
+						return _mInstance;
 					}
 					// When duplicates are found, all of them are destroyed and a fresh one is
 					// created, so their state is lost.
@@ -38,12 +39,13 @@ public class Singleton<T> : MonoBehaviour where T : Singleton<T>
 				// scene does not.
 				DontDestroyOnLoad (obj1);
 			}
-			return _mInstance as Singleton<T>;
+			return _mInstance;
 		}
 	
 		set
 		{
-			_mInstance = value as T;
+			_mInstance = value;
 		}
 	}
+}
 }

@@ -14,7 +14,7 @@ namespace Moon.Game
 	[RequireComponent (typeof(BoxCollider))]
 	public class LanguageShowHide : MonoBehaviour 
 	{
-		public Environment.ELanguage lang;
+		public Language lang;
 		public GameObject target;
 
 		void Start () 

@@ -68,7 +68,7 @@ namespace Moon.Gui
 				}
 				// Percentage mode takes width and height as fractions of the parent; the other
 				// mode fits the mesh inside the parent keeping its aspect.
-				if (Mode == RegionMode.Percentage) {
+				if (Mode == RegionMode.FreeAspect) {
 					size.Set (WidthPercentage * invertXFactor * relativeScale, HeightPercentage * invertYFactor * relativeScale, transform.localScale.z);
 				} else {
 					// A wider parent fits to height, otherwise to width; e.g. a 1 by 1 mesh in a
@@ -99,7 +99,7 @@ namespace Moon.Gui
 				}
 				switch (VerticalAlign) {
 				case VAlign.Top:
-					if (Mode == RegionMode.Percentage) {
+					if (Mode == RegionMode.FreeAspect) {
 						newPosition.y = (1f - size.y) * 0.5f;
 					} else {
 						// For wide meshes the vertical extent is taken as size.y divided by aspect
@@ -115,7 +115,7 @@ namespace Moon.Gui
 					newPosition.y = 0f;
 					break;
 				case VAlign.Bottom:
-					if (Mode == RegionMode.Percentage) {
+					if (Mode == RegionMode.FreeAspect) {
 						newPosition.y = -(1f - size.y) * 0.5f;
 					} else {
 						if (aspect > 1f) {

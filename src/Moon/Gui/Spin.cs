@@ -6,7 +6,7 @@ namespace Moon.Gui
 {
 	[RequireComponent (typeof (PanGesture))]
 	[RequireComponent (typeof (MeshCollider))]
-	public class Spin : MonoBehaviour
+	public class Spin : Option
 	{
 		public AroundAxis axis = AroundAxis.AxisY;
 		public float speed = 20;
@@ -154,6 +154,15 @@ namespace Moon.Gui
 					currentOption = destAngle;
 				}
 			}
+		}
+
+
+		/// <summary>
+		/// The segment the wheel rests on, 0 to divissions - 1.
+		/// </summary>
+		public override int GetOption ()
+		{
+			return Mathf.RoundToInt (GetDestinationAngle () / angleOption);
 		}
 
 

@@ -36,7 +36,7 @@ namespace UnityEngine
 					Send (b, "Awake");
 				}
 			foreach (Behaviour b in Live ())
-				if (!b.started && b.enabled) {
+				if (b.awoken && !b.started && b.enabled) {
 					b.started = true;
 					Send (b, "Start");
 				}

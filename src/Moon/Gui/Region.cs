@@ -69,7 +69,7 @@ namespace Moon.Gui
 				// Percentage mode takes width and height as fractions of the parent; the other
 				// mode fits the mesh inside the parent keeping its aspect.
 				if (Mode == RegionMode.FreeAspect) {
-					size.Set (WidthPercentage * invertXFactor * relativeScale, HeightPercentage * invertYFactor * relativeScale, transform.localScale.z);
+					size.Set (WidthPercentage * relativeScale, HeightPercentage * relativeScale, transform.localScale.z);
 				} else {
 					// A wider parent fits to height, otherwise to width; e.g. a 1 by 1 mesh in a
 					// parent of aspect 2 gets size 0.5 by 1 so it stays square on screen.
@@ -78,7 +78,7 @@ namespace Moon.Gui
 					} else {
 						size.Set (1f / wf, parentAspect / wf, transform.localScale.z);
 					}
-					size.Set (size.x * relativeScale * invertXFactor, size.y * relativeScale * invertYFactor, size.z);
+					size.Set (size.x * relativeScale, size.y * relativeScale, size.z);
 				}
 				newPosition.z = transform.localPosition.z;
 				switch (HoritzontalAlign) {
@@ -136,6 +136,8 @@ namespace Moon.Gui
 				// Pages step a whole size right per hPage and down per vPage, e.g. hPage 3 puts
 				// the region two widths to the right.
 				newPosition.Set (newPosition.x + size.x * (hPage - 1), newPosition.y - size.y * (vPage - 1), newPosition.z);
+				// Inverting mirrors the region in place, after it is aligned and paged.
+				size.Set (size.x * invertXFactor, size.y * invertYFactor, size.z);
 				position = newPosition;
 				transform.localPosition = position;
 				transform.localScale = size;

@@ -73,6 +73,8 @@ namespace Game
             if (repeatMode){
                 GetComponent<AudioSource>().clip = AudioClip.Create(string.Empty, audioClip.samples, 1, sampleRate, false, false);
                 GetComponent<AudioSource>().pitch = playbackPitch;
+                // Loops, so speech that runs past the end of the loop buffer plays on from its start.
+                GetComponent<AudioSource>().loop = true;
             }else{
                 GetComponent<AudioSource>().clip = audioClip;
                 GetComponent<AudioSource>().loop = true;
@@ -166,6 +168,7 @@ namespace Game
                     GetComponent<AudioSource>().Stop();
                     isRecording = false;
                     isPlaying = false;
+                    repeating = false;
                 }
             }else{
                 DetectBlow();

@@ -16,8 +16,10 @@ public abstract class Scene : IDisposable
 		Application.persistentDataPath = Path.Combine (Path.GetTempPath (), "game-tests-" + Guid.NewGuid ());
 	}
 
+	/// <summary>The loaded texts are the game's own static state, which Host.Reset leaves: English goes back.</summary>
 	public void Dispose ()
 	{
+		Moon.Core.LanguageManager.Load (Language.English);
 		Host.Reset ();
 		if (Directory.Exists (Application.persistentDataPath))
 			Directory.Delete (Application.persistentDataPath, true);

@@ -9,7 +9,7 @@ using Game;
 using Xunit;
 using Env = Moon.Core.Environment;
 
-public class SettingsTests : Scene, IDisposable
+public class SettingsTests : Scene
 {
 	Camera cam;
 	ParentalGateOption[] opts = new ParentalGateOption[6];
@@ -18,12 +18,6 @@ public class SettingsTests : Scene, IDisposable
 	{
 		cam = Make<Camera> ();
 		Env.Instance.LoadLanguage ();
-	}
-
-	void IDisposable.Dispose ()
-	{
-		LanguageManager.Load (Language.English);
-		Dispose ();
 	}
 
 	[Fact]

@@ -65,9 +65,7 @@ namespace UnityEngine
 				destroys.Remove (due);
 				Remove (due.Key);
 			}
-			Input.touchCount = 0;
-			Input.keysDown.Clear ();
-			Input.mouseButtonsDown.Clear ();
+			ClearInput ();
 		}
 
 		/// <summary>A new run of the program: the scene, time, input and the loaded settings go.</summary>
@@ -79,9 +77,7 @@ namespace UnityEngine
 			routines.Clear ();
 			destroys.Clear ();
 			Time.time = Time.deltaTime = 0f;
-			Input.touchCount = 0;
-			Input.keysDown.Clear ();
-			Input.mouseButtonsDown.Clear ();
+			ClearInput ();
 			PlayerPrefs.values = null;
 			Application.loadedLevelName = "";
 			Application.platform = RuntimePlatform.LinuxPlayer;
@@ -106,6 +102,13 @@ namespace UnityEngine
 			foreach (GameObject go in scene.ToArray ())
 				if (!go.transform.root.gameObject.kept)
 					Remove (go);
+		}
+
+		static void ClearInput ()
+		{
+			Input.touchCount = 0;
+			Input.keysDown.Clear ();
+			Input.mouseButtonsDown.Clear ();
 		}
 
 		static List<Behaviour> Live ()

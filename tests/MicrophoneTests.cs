@@ -57,7 +57,10 @@ public class MicrophoneTests : Scene
 	public void BlowCountsLoudFramesInARow ()
 	{
 		MicrophoneInput m = Mic ();
+		Assert.True (System.Threading.Tasks.Task.Run (() => Host.Frame (0.05f)).Wait (5000));
+		Assert.False (m.GetComponent<AudioSource> ().isPlaying);
 		Play (3);
+		Assert.True (m.GetComponent<AudioSource> ().isPlaying);
 		Assert.Equal (0, m.GetBlow ());
 		Microphone.input = Loud;
 		Until (() => m.GetBlow () == 1);

@@ -149,7 +149,7 @@ public class SettingsTests : Scene
 		Microphone.input = t => 0.025f;
 		MicrophoneInput mi = Make<MicrophoneInput> ();
 		mi.repeatMode = true;
-		Play (0.1f);
+		Play (0.15f);
 		Assert.Equal (1.025f, mi.blowThreshold, 4);
 		Assert.True (mi.isRecording);
 	}

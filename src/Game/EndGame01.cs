@@ -22,7 +22,7 @@ namespace Game {
 		void Update () {
 			if (!ending) {
 				// Ending starts once layer 0 enters a state tagged End. The screen is popped
-				// secondsToEnd seconds later.
+				// once, secondsToEnd seconds later.
 				if (animator.GetCurrentAnimatorStateInfo(0).tagHash == endID) {
 					ending = true;
 					time = Time.time;
@@ -30,6 +30,7 @@ namespace Game {
 			}
 			if (ending && Time.time - time > secondsToEnd) {
 				Singleton<Moon.Gui.NavigationController>.Instance.Pop();
+				enabled = false;
 			}
 		}
 	}

@@ -91,7 +91,8 @@ namespace Game
                 minRad = radius - radius * deviation;
                 maxRad = radius + radius * deviation;
                 nCircles = 0;
-                text.Text = nCircles.ToString();
+                if (text != null)
+                    text.Text = nCircles.ToString();
             }
 
             // Each gesture update adds a point, so DetectCircle sees the full path since the last
@@ -108,12 +109,14 @@ namespace Game
                     trace.Clear();
 
                     nCircles = 0;
-                    text.Text = nCircles.ToString();
+                    if (text != null)
+                        text.Text = nCircles.ToString();
                     ChangeMode();
                 }else{
                     trace.Clear();
                     nCircles = 0;
-                    text.Text = nCircles.ToString();
+                    if (text != null)
+                        text.Text = nCircles.ToString();
                 }
             }else if (nCircles == 3 && !changing){
                 angle = 0;
@@ -122,7 +125,8 @@ namespace Game
                 trace.Clear();
 
                 nCircles = 0;
-                text.Text = nCircles.ToString();
+                if (text != null)
+                    text.Text = nCircles.ToString();
                 ChangeMode();
             }
 
@@ -140,7 +144,8 @@ namespace Game
                 if (nCircles > 3)
                     nCircles = 3;
 
-                text.Text = nCircles.ToString();
+                if (text != null)
+                    text.Text = nCircles.ToString();
             }
         }
 

@@ -1,5 +1,6 @@
 using UnityEngine;
 using Moon.Core;
+using System.Collections;
 using System.Collections.Generic;
 
 namespace Game
@@ -60,7 +61,7 @@ namespace Game
         private float recordThreshold = -5;
 
 
-        private void Start ()
+        private IEnumerator Start ()
         {
             AudioListener.volume = 30f;
             Singleton<PersistentData>.Instance.SetBool("Interaction", false);
@@ -82,8 +83,12 @@ namespace Game
                 GetComponent<AudioSource>().mute = true;
             }
 
-            // Waits for the microphone to deliver its first samples before playback starts.
-            while (!(Microphone.GetPosition(null) > 0)) {}
+            // Waits a frame at a time for the microphone to deliver its first samples before
+            // playback starts; Update is off until then.
+            enabled = false;
+            while (!(Microphone.GetPosition(null) > 0))
+                yield return null;
+            enabled = true;
 
             GetComponent<AudioSource>().Play();
 
@@ -100,7 +105,7 @@ namespace Game
 
             // Buffer written back after playback so the old recording is not replayed.
             for (int i=0; i<samplesClear.Length; i++)
-                samplesClear [i] = -160;
+                samplesClear [i] = 0;
 
             // Saved voice and blow settings lower the trigger thresholds.
             recordThreshold -= 5 * Singleton<Environment>.Instance.GetVoice();

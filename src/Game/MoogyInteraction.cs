@@ -58,13 +58,12 @@ namespace Game
             interaction = Singleton<PersistentData>.Instance.GetBool("Interaction");
 
             if (interaction){
-                // Any reaction still set is cleared after 0.5 s; this fires each frame while one
-                // is set.
-                if (animator.GetBool(vGoodID) ||
+                // Any reaction still set is cleared after 0.5 s; one clear is pending at a time.
+                if ((animator.GetBool(vGoodID) ||
                     animator.GetBool(vBadID) ||
                     animator.GetBool(vTalkingID) ||
                     animator.GetBool(vWaitingID) ||
-                    animator.GetBool(vCelebrate))
+                    animator.GetBool(vCelebrate)) && !IsInvoking ("ClearState"))
                     Invoke ("ClearState", 0.5f);
             }else{
                 if (micro.isPlaying)

@@ -109,13 +109,12 @@ namespace UnityEngine
 		static float startTime;
 		static long written;
 
-		/// <summary>Starts recording into a looping clip; one sample is in at once.</summary>
+		/// <summary>Starts recording into a looping clip; the first samples are in on the next frame.</summary>
 		public static AudioClip Start (string deviceName, bool loop, int lengthSec, int frequency)
 		{
 			clip = AudioClip.Create ("Microphone", lengthSec * frequency, 1, frequency, false, false);
 			startTime = Time.time;
 			written = 0;
-			Write (1);
 			return clip;
 		}
 

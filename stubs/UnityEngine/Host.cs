@@ -1,6 +1,7 @@
 // Stand-in for the Unity player's loop (not the engine itself): the host builds objects as a scene
 // would hold them and calls Frame, which plays one frame of the scripts as Unity does.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 
@@ -151,7 +152,8 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>Calls the message by name, public or private, on the most derived type that declares it.</summary>
+		/// <summary>Calls the message by name, public or private, on the most derived type that declares it;
+		/// one that returns an IEnumerator runs on as a coroutine.</summary>
 		static void Send (Behaviour target, string message)
 		{
 			MethodInfo method;
@@ -161,8 +163,9 @@ namespace UnityEngine
 					method = type.GetMethod (message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
 				messages[key] = method;
 			}
-			if (method != null)
-				method.Invoke (target, BindingFlags.DoNotWrapExceptions, null, null, null);
+			IEnumerator routine = method != null ? method.Invoke (target, BindingFlags.DoNotWrapExceptions, null, null, null) as IEnumerator : null;
+			if (routine != null)
+				((MonoBehaviour)target).StartCoroutine (routine);
 		}
 	}
 }

@@ -36,9 +36,11 @@ namespace Moon.Gui
 		{
 			wait.Value();
 
-			// This runs every frame after the wait is done, so Pop keeps being called.
-			if (wait.Done ())
+			// Pops once the wait is done, then stops.
+			if (wait.Done ()) {
 				Singleton<NavigationController>.Instance.Pop ();
+				enabled = false;
+			}
 		}
 
 	}

@@ -147,6 +147,9 @@ public class LayoutTests : Scene
 		t.HoritzontalAlign = HAlign.Relative;
 		Play (.05f);
 		Assert.Equal (TextAnchor.LowerRight, s.alignment);
+		t.HeightPercentage = 0;
+		Assert.True (System.Threading.Tasks.Task.Run (() => Host.Frame (.05f)).Wait (5000));
+		Assert.Equal (1, s.fontSize);
 	}
 
 	[Fact]

@@ -199,14 +199,14 @@ namespace UnityEngine
 		public TextAnchor alignment;
 		public GUIStyleState normal = new GUIStyleState ();
 
-		/// <summary>An estimate: a character is half the font size wide and a line 1.2 times as high.</summary>
+		/// <summary>An estimate: a character is half the font size wide and a line 1.2 times as high. A size
+		/// of 0 or less is the font's own, 16.</summary>
 		public float CalcHeight (GUIContent content, float width)
 		{
-			if (fontSize <= 0)
-				return 0f;
-			int perLine = Math.Max (1, (int)(width / (fontSize * 0.5f)));
+			int size = fontSize > 0 ? fontSize : 16;
+			int perLine = Math.Max (1, (int)(width / (size * 0.5f)));
 			int lines = Math.Max (1, (content.text.Length + perLine - 1) / perLine);
-			return lines * fontSize * 1.2f;
+			return lines * size * 1.2f;
 		}
 	}
 

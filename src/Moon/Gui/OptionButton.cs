@@ -88,6 +88,7 @@ namespace Moon.Gui
 					if (animate) {
 						RegionScale.Instance.Release (gameObject);
 					}
+					pressed = false;
 					// Only a recognized tap picks an option; cancelled, ended and failed just undo
 					// the press animation.
 					if (e.State == Gesture.GestureState.Recognized) {

@@ -70,7 +70,7 @@ namespace Moon.Gui
 				currentPage = pageNumber - 1;
 			}
 			pagePosition.Set (-1f * GetComponent<Camera> ().aspect * currentPage,
-				transform.position.y, transform.position.z);
+				target.transform.position.y, transform.position.z);
 			// While centering, the step grows with time since the pan began; once it reaches the
 			// full distance the target lands on the page.
 			if (centerPage) {

@@ -129,6 +129,12 @@ namespace Moon.Gui
 		}
 	
 	
+		void OnDestroy ()
+		{
+			ScreenshotManager.ScreenshotFinishedSaving -= FinishedSaving;
+		}
+	
+	
 		IEnumerator ResumeCamera ()
 		{
 			GetComponent<Renderer> ().enabled = true;

@@ -82,13 +82,13 @@ namespace Moon.Gui
 			plates.text = LanguageManager.GetText (Text);
 	
 			// TextLines 0 auto-fits, starting at a twentieth of screen height and shrinking until
-			// the wrapped text fits. An 800 px screen starts at 40. Otherwise an 800 px screen
-			// with 20 lines gives 40.
+			// the wrapped text fits or the size is 1. An 800 px screen starts at 40. Otherwise an
+			// 800 px screen with 20 lines gives 40.
 			if (TextLines == 0)
 			{
 				Style.fontSize = (int)(Screen.height / 20f);
 	
-				while (Style.CalcHeight (plates, Area.width) > Area.height)
+				while (Style.fontSize > 1 && Style.CalcHeight (plates, Area.width) > Area.height)
 					Style.fontSize--;
 			}
 			else

@@ -33,11 +33,11 @@ public class Singleton<T> : MonoBehaviour where T : Singleton<T>
 				}
 	
 				// Not found, so let's create it
-				var obj1 = new GameObject (typeof (T).Name, typeof (T));
-				_mInstance = obj1.GetComponent<T> ();
+				var singleton = new GameObject (typeof (T).Name, typeof (T));
+				_mInstance = singleton.GetComponent<T> ();
 				// Only an instance created here survives scene loads. An instance found in the
 				// scene does not.
-				DontDestroyOnLoad (obj1);
+				DontDestroyOnLoad (singleton);
 			}
 			return _mInstance;
 		}

@@ -34,7 +34,7 @@ namespace Moon.Gui
 		float angleCorrection;
 		float currentOption;
 
-		TimeRangeVar velocity;
+		TimeRangeVar centering;
 
 		void Start ()
 		{
@@ -43,7 +43,7 @@ namespace Moon.Gui
 			angleOption = 360f / divissions;
 			angleCorrection = angleOption * 0.5f;
 
-			this.velocity = new TimeRangeVar (0.0f, 1.0f, centerTime);
+			this.centering = new TimeRangeVar (0.0f, 1.0f, centerTime);
 
 			// Seeds the current segment from the starting pose, so no click sounds on the first
 			// frame.
@@ -74,7 +74,7 @@ namespace Moon.Gui
 				if (args.State == Gesture.GestureState.Ended)
 				{
 					stopping = true;
-					this.velocity.Stop ();
+					this.centering.Stop ();
 				}
 			}
 		}
@@ -113,27 +113,27 @@ namespace Moon.Gui
 				}
 				else
 				{
-					if (!this.velocity.Started ())
-						this.velocity.Start ();
+					if (!this.centering.Started ())
+						this.centering.Start ();
 
 					switch (axis)
 					{
 						case AroundAxis.AxisX:
 							origAngle = transform.eulerAngles.x;
 							destAngle = GetDestinationAngle ();
-							targetRotation.Set (Mathf.LerpAngle (origAngle, destAngle, this.velocity.Value ()), 0f, 0f);
+							targetRotation.Set (Mathf.LerpAngle (origAngle, destAngle, this.centering.Value ()), 0f, 0f);
 							break;
 	
 						case AroundAxis.AxisY:
 							origAngle = transform.eulerAngles.y;
 							destAngle = GetDestinationAngle ();
-							targetRotation.Set (0f, Mathf.LerpAngle (origAngle, destAngle, this.velocity.Value ()), 0f);
+							targetRotation.Set (0f, Mathf.LerpAngle (origAngle, destAngle, this.centering.Value ()), 0f);
 							break;
 		
 						case AroundAxis.AxisZ:
 							origAngle = transform.eulerAngles.z;
 							destAngle = GetDestinationAngle ();
-							targetRotation.Set (0, 0, Mathf.LerpAngle (origAngle, destAngle, this.velocity.Value ()));
+							targetRotation.Set (0, 0, Mathf.LerpAngle (origAngle, destAngle, this.centering.Value ()));
 							break;
 					}
 

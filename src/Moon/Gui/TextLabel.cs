@@ -23,7 +23,7 @@ namespace Moon.Gui
 		float width;
 		float height;
 	
-		GUIContent plates;
+		GUIContent content;
 	
 		void Awake ()
 		{
@@ -39,7 +39,7 @@ namespace Moon.Gui
 			Style.wordWrap = true;
 			Style.richText = true;
 	
-			plates = new GUIContent ();
+			content = new GUIContent ();
 	
 			// Framing in Awake gives Area and Style valid values before the first OnGUI.
 			Frame ();
@@ -79,7 +79,7 @@ namespace Moon.Gui
 	
 	
 			Area.Set (orig.x, orig.y, Mathf.Round (dest.x - orig.x), Mathf.Round (dest.y - orig.y));
-			plates.text = LanguageManager.GetText (Text);
+			content.text = LanguageManager.GetText (Text);
 	
 			// TextLines 0 auto-fits, starting at a twentieth of screen height and shrinking until
 			// the wrapped text fits or the size is 1. An 800 px screen starts at 40. Otherwise an
@@ -88,7 +88,7 @@ namespace Moon.Gui
 			{
 				Style.fontSize = (int)(Screen.height / 20f);
 	
-				while (Style.fontSize > 1 && Style.CalcHeight (plates, Area.width) > Area.height)
+				while (Style.fontSize > 1 && Style.CalcHeight (content, Area.width) > Area.height)
 					Style.fontSize--;
 			}
 			else

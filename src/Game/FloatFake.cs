@@ -111,8 +111,8 @@ namespace Game
                 {
                     float s = t * j;
 
-                    answer.x = (float)Mathf.Pow(1.0f - s, 3.0f) * tmp[0].x + 3.0f * s * Mathf.Pow(1.0f - s, 2f) * tmp[1].x + 3.0f * Mathf.Pow(s, 2.0f) * (1 - s) * tmp[2].x + Mathf.Pow(s, 3.0f) * tmp[3].x;
-                    answer.y = (float)Mathf.Pow(1.0f - s, 3.0f) * tmp[0].y + 3.0f * s * Mathf.Pow(1.0f - s, 2f) * tmp[1].y + 3.0f * Mathf.Pow(s, 2.0f) * (1 - s) * tmp[2].y + Mathf.Pow(s, 3.0f) * tmp[3].y;
+                    answer.x = Mathf.Pow(1.0f - s, 3.0f) * tmp[0].x + 3.0f * s * Mathf.Pow(1.0f - s, 2f) * tmp[1].x + 3.0f * Mathf.Pow(s, 2.0f) * (1 - s) * tmp[2].x + Mathf.Pow(s, 3.0f) * tmp[3].x;
+                    answer.y = Mathf.Pow(1.0f - s, 3.0f) * tmp[0].y + 3.0f * s * Mathf.Pow(1.0f - s, 2f) * tmp[1].y + 3.0f * Mathf.Pow(s, 2.0f) * (1 - s) * tmp[2].y + Mathf.Pow(s, 3.0f) * tmp[3].y;
                     answer.z = originalPosition.z;
 
                     bezier[i * div + j-1] = answer;

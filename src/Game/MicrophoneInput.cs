@@ -96,9 +96,9 @@ namespace Game
             // 480 of 144000 samples gives 0.01 s.
             float margin = timeToRecord * (1-((float)(audioClip.samples * audioClip.channels - (int)(sampleRate*sampleFactor)) / (float)(audioClip.samples * audioClip.channels)));
 
-            record = new TimeRangeVar (0, 1, (float)(timeToRecord - margin));
+            record = new TimeRangeVar (0, 1, timeToRecord - margin);
             // Playback runs for less time at a higher pitch, because the clip is used up faster.
-            play = new TimeRangeVar (0, 1, (float)(timeToRecord - margin*2) * (1/playbackPitch));
+            play = new TimeRangeVar (0, 1, (timeToRecord - margin*2) * (1/playbackPitch));
             samplesShort = new float[(int)(sampleRate*sampleFactor)];
             samplesLarge = new float[audioClip.samples * audioClip.channels];
             samplesClear = new float[audioClip.samples * audioClip.channels];

@@ -63,13 +63,13 @@ namespace Moon.Gui
 			// The page under the view is the target offset rounded by half a page width, where one
 			// page is the camera aspect wide, then clamped to the valid range.
 			currentPage = (int)((-target.transform.position.x + GetComponent<Camera> ().aspect * 0.5f) /
-				(1f * GetComponent<Camera> ().aspect));
+				GetComponent<Camera> ().aspect);
 			if (currentPage < 0) {
 				currentPage = 0;
 			} else if (currentPage >= pageNumber) {
 				currentPage = pageNumber - 1;
 			}
-			pagePosition.Set (-1f * GetComponent<Camera> ().aspect * currentPage,
+			pagePosition.Set (-GetComponent<Camera> ().aspect * currentPage,
 				target.transform.position.y, transform.position.z);
 			// While centering, the step grows with time since the pan began; once it reaches the
 			// full distance the target lands on the page.

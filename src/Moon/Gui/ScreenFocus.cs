@@ -11,12 +11,10 @@ namespace Moon.Gui
 	{
 		public Camera guiCam;
 		public Vector3 screenPosition = Vector2.zero;
-		private Vector3 worldPosition;
 
 		private void Update ()
 		{
 			if (guiCam != null) {
-				worldPosition.Set (screenPosition.x, screenPosition.y, screenPosition.z);
 				transform.position = guiCam.ViewportToWorldPoint (screenPosition);
 			}
 		}

@@ -91,8 +91,7 @@ namespace Game
                 minRad = radius - radius * deviation;
                 maxRad = radius + radius * deviation;
                 nCircles = 0;
-                if (text != null)
-                    text.Text = nCircles.ToString();
+                ShowCount();
             }
 
             // Each gesture update adds a point, so DetectCircle sees the full path since the last
@@ -109,14 +108,12 @@ namespace Game
                     trace.Clear();
 
                     nCircles = 0;
-                    if (text != null)
-                        text.Text = nCircles.ToString();
+                    ShowCount();
                     ChangeMode();
                 }else{
                     trace.Clear();
                     nCircles = 0;
-                    if (text != null)
-                        text.Text = nCircles.ToString();
+                    ShowCount();
                 }
             }else if (nCircles == 3 && !changing){
                 angle = 0;
@@ -125,8 +122,7 @@ namespace Game
                 trace.Clear();
 
                 nCircles = 0;
-                if (text != null)
-                    text.Text = nCircles.ToString();
+                ShowCount();
                 ChangeMode();
             }
 
@@ -144,8 +140,7 @@ namespace Game
                 if (nCircles > 3)
                     nCircles = 3;
 
-                if (text != null)
-                    text.Text = nCircles.ToString();
+                ShowCount();
             }
         }
 
@@ -191,6 +186,12 @@ namespace Game
                 }
             }
             return false;
+        }
+
+        private void ShowCount ()
+        {
+            if (text != null)
+                text.Text = nCircles.ToString();
         }
 
         private void ChangeMode ()
